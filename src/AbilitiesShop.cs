@@ -96,6 +96,7 @@ public class AbilitiesShop : MonoBehaviour
             // that aren't bought.
             item.bought = PlayerPrefs.GetInt(AbilityName(item.ability, selectedSkin) + "_bought") == 0 ? false : true;
             if(!item.bought) item.ability.AddDeactivator(this);
+            else item.ability.RemoveDeactivator(this);
         }
     }
 
@@ -142,6 +143,20 @@ public class AbilitiesShop : MonoBehaviour
     }
 
     /// <summary>
+    /// The target of a buyable row's buy button: pays for the ability and unlocks it for the selected skin.
+    /// </summary>
+    public void Buy(BuyableAbility item)
+    {
+        if (!item.bought && GameManager.Instance.Buy(item.price))
+        {
+            item.bought = true;
+            item.ability.RemoveDeactivator(this);
+            SavePlayerPrefs();
+        }
+        UpdateScreen();
+    }
+
+    /// <summary>
     /// Refreshes every frame while the panel is enabled.
     /// </summary>
     private void Update()
@@ -168,6 +183,12 @@ public class AbilitiesShop : MonoBehaviour
                 upgradable.priceText.gameObject.SetActive(true);
                 upgradable.priceText.text = upgradable.levelsPrices[ability.level].ToString();
             }
+        }
+        foreach (BuyableAbility buyable in buyableAbilities)
+        {
+            buyable.buyButton.SetActive(!buyable.bought);
+            buyable.priceText.gameObject.SetActive(!buyable.bought);
+            buyable.priceText.text = buyable.price.ToString();
         }
     }
 }

@@ -44,6 +44,7 @@ public class BotManager : MonoBehaviour {
         player = Player.Instance.transform;
         // Squared once so the distance checks can skip the square root.
         sqrMaxBotDistance = maxBotDistance * maxBotDistance;
+        Initialize();
     }
 
     void Update()

@@ -21,6 +21,7 @@ public class EatAbility : ActiveAbility
     }
     public override void Act()
     {
+        isEating = true;
         if (animal.audioSource != null && actionSound != null)
             animal.audioSource.PlayOneShot(actionSound);
     }
