@@ -32,10 +32,11 @@ public static class GameScene
         hud = Obj("HUD", scene.transform).transform;
 
         Player player = Creature<Player>("Player", scene.transform, Animal.Side.Ally, "Player", 0);
-        Transform trigger = Obj("Trigger", player.transform).transform;
-        trigger.gameObject.AddComponent<Collider>().isTrigger = true;
-        trigger.GetComponent<Collider>().radius = 2;
-        var reach = trigger.gameObject.AddComponent<PlayerTriggerCollider>();
+        GameObject trigger = Obj("Trigger", player.transform);
+        var reachCollider = trigger.AddComponent<Collider>();
+        reachCollider.isTrigger = true;
+        reachCollider.radius = 2;
+        var reach = trigger.AddComponent<PlayerTriggerCollider>();
         Transform mouth = Obj("Mouth", player.transform, 0, 0, 0.8f).transform;
         Health health = Stat<Health>(player, RefreshType.None);
         Stat<Satiety>(player, RefreshType.Update);
@@ -86,16 +87,9 @@ public static class GameScene
         Passive<PredatorAbility>(player, RefreshType.Update).triggerCollider = reach;
         var customize = Ability<CustomizeAbillity>(player);
         customize.customs = new[] { "Skin0", "Skin1", "Skin2" }.Select(n => Obj(n, player.GetComponentInChildren<Animator>(true).transform)).ToArray();
-        buttons["Eat"] = (eat.button, eat.Act);
-        buttons["Jump"] = (jump.button, jump.Act);
-        buttons["Fly"] = (Btn("Fly", fly.Act), fly.Act);
-        buttons["Land"] = (Btn("Land", fly.Land), fly.Land);
-        buttons["Attack"] = (attack.button, attack.Act);
-        buttons["SuperAttack"] = (superAttack.button, superAttack.Act);
+        Btn("Fly", fly.Act);
+        Btn("Land", fly.Land);
         buttons["Howl"] = (howl.button, () => { howl.Act(); howlCd.SetTimer(howl.coolDown); });
-        buttons["Grab"] = (grab.button, grab.Act);
-        buttons["Recruit"] = (getAllys.button, getAllys.Act);
-        buttons["MakeChild"] = (makeChild.button, makeChild.Act);
 
         var manager = Obj("GameManager", scene.transform).AddComponent<GameManager>();
         manager.infoText = info = Obj("Info", hud).AddComponent<Text>();
@@ -128,7 +122,7 @@ public static class GameScene
 
         Food("Food", scene.transform, 0, 5, false);
         Food("Food", scene.transform, 0.5f, 5, false);
-        Food("SpecialFood", scene.transform, 0, 10, true).tag = "specialFood";
+        Food("SpecialFood", scene.transform, 0, 10, true);
         GameObject ground = Obj("Ground", scene.transform, 0, -6, 0);
         ground.layer = 31;
         ground.AddComponent<Collider>().radius = 1;
@@ -252,7 +246,7 @@ public static class GameScene
     static T Active<T>(Component animal, string buttonName) where T : ActiveAbility, new()
     {
         T ability = Ability<T>(animal);
-        ability.button = Btn(buttonName, null);
+        ability.button = Btn(buttonName, ability.Act);
         ability.buttonSprite = new Sprite();
         return ability;
     }
@@ -292,16 +286,15 @@ public static class GameScene
         return bot;
     }
 
-    static GameObject Food(string name, Transform parent, float x, float z, bool special)
+    static void Food(string name, Transform parent, float x, float z, bool special)
     {
         GameObject o = Obj(name, parent, x, 0, z);
-        o.tag = "food";
+        o.tag = special ? "specialFood" : "food";
         o.AddComponent<Collider>();
         o.AddComponent<Rigidbody>();
         Food food = o.AddComponent<Food>();
         food.size = 0.5f;
         food.isSpecial = special;
-        return o;
     }
 
     static void Mission(Transform parent, TaskType task, int count, int reward)
@@ -348,6 +341,6 @@ public static class GameScene
 
     static string Colour(Color c)
     {
-        return c.r == 1 && c.g == 0 ? "red" : c.r == 1 ? "yellow" : c.g == 1 ? "green" : "white";
+        return c.Equals(Color.red) ? "red" : c.Equals(Color.green) ? "green" : c.Equals(Color.yellow) ? "yellow" : "white";
     }
 }

@@ -30,11 +30,10 @@ static void Run(string[] words)
         case "press":
             if (!GameScene.Press(string.Join(" ", words, 1, words.Length - 1))) Console.WriteLine("not shown or not interactable: " + words[1]);
             break;
-        case "hold" when words[1] == "Sprint":
-            Player.Instance.GetAbility<SprintAbility>().AddActivator(Player.Instance.GetAbility<SprintAbility>().button);
-            break;
-        case "release" when words[1] == "Sprint":
-            Player.Instance.GetAbility<SprintAbility>().RemoveActivator(Player.Instance.GetAbility<SprintAbility>().button);
+        case "hold" or "release" when words[1] == "Sprint":
+            SprintAbility sprint = Player.Instance.GetAbility<SprintAbility>();
+            if (words[0] == "hold") sprint.AddActivator(sprint.button);
+            else sprint.RemoveActivator(sprint.button);
             break;
         case "run":
             for (int n = int.Parse(words[1]); n > 0; n--) Host.Frame();

@@ -144,7 +144,7 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1, 1);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
+        public static Color yellow => new Color(1, 1, 0, 1);
     }
 
     public struct Bounds
