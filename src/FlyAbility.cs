@@ -19,7 +19,7 @@ public class FlyAbility : PassiveAbility
     AllyAbility allyAbility;
     SuperAttackAbility attackSuperAbility;
     Endurance endurance;
-    AudioSource liftUp;
+    public AudioSource liftUp;
     protected override void Start()
     {
         base.Start();

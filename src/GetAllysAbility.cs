@@ -81,9 +81,12 @@ public class GetAllysAbility : ActiveAbility
             }
             else
             {
-                makeChildAbility.childsCount++;
-                PlayerPrefs.SetInt("childsCount", makeChildAbility.childsCount);
-                makeChildAbility.RemoveGrownChild(ally.GetAbility<ChildAbility>());
+                if (makeChildAbility != null)
+                {
+                    makeChildAbility.childsCount++;
+                    PlayerPrefs.SetInt("childsCount", makeChildAbility.childsCount);
+                    makeChildAbility.RemoveGrownChild(ally.GetAbility<ChildAbility>());
+                }
                 Mission.Progress(TaskType.GetChildToAGroup, 1);
             }
         }

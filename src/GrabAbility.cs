@@ -90,7 +90,7 @@ public class GrabAbility : ActiveAbility
         {
             attackAbility.RemoveDeactivator(this);
         }
-        else {
+        else if (playerAbility) {
             // childs is only created when MakeChildAbility is present, and the second check is
             // reached only then.
             if (makeChildAbility != null && childs.Count > 0)
@@ -123,7 +123,7 @@ public class GrabAbility : ActiveAbility
             Animal a = item.GetComponent<Animal>();
             if(a != null){
                 ChildAbility child = a.GetAbility<ChildAbility>();
-                if(child!=null && child.gameObject.activeSelf){
+                if(makeChildAbility != null && child!=null && child.gameObject.activeSelf){
                     childs.Add(child);
                 }
             }
@@ -137,7 +137,7 @@ public class GrabAbility : ActiveAbility
             Animal a = item.GetComponent<Animal>();
             if(a != null){
                 ChildAbility child = a.GetAbility<ChildAbility>();
-                if(child != null)childs.Remove(child);
+                if(makeChildAbility != null && child != null)childs.Remove(child);
             }
         }
         // Losing a food activator clears the target and rescans the trigger for another one.

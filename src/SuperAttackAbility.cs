@@ -44,7 +44,7 @@ public class SuperAttackAbility : ActiveAbility
 
             foreach (GameObject obj in triggerCollider.collidedObjects)
             {
-                if (obj == null) return;
+                if (obj == null) continue;
                 Animal animal = obj.GetComponent<Animal>();
                 // Same-side animals are skipped, so allies are never hit.
                 if (animal != null && animal.side != this.animal.side)

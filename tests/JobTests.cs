@@ -119,6 +119,10 @@ public class JobTests : SceneTest
     {
         Start();
         PlayerPrefs.SetInt("money", 150);
+        // Eaten food is destroyed in reach and stays ahead of the opponent among the reach's objects.
+        MoveTo(0, 3);
+        Press("Eat");
+        Frames(10);
         MoveTo(0, -3);
         Health enemy = Near(0, -5)[0].GetAbility<Health>();
         float full = enemy.Value;

@@ -80,6 +80,51 @@ public class RuleTests : SceneTest
         Assert.Equal(1, PlayerPrefs.GetInt("childsCount"));
     }
 
+    // A non-player animal with no MakeChildAbility, built asleep beside the food and woken as a scene is.
+    [Fact]
+    public void AnAnimalThatCantMakeChildrenGrabsFoodAndRecruitsAGrownChild()
+    {
+        Start();
+        var root = new GameObject("Root");
+        root.SetActive(false);
+        root.transform.position = new Vector3(0, 0, 5);
+        Animal animal = Part<Animal>(root.transform);
+        animal.gameObject.AddComponent<Rigidbody>();
+        Part<Animator>(animal.transform).gameObject.AddComponent<Renderer>().bounds = new Bounds { size = new Vector3(1, 1, 2) };
+        PlayerTriggerCollider reach = Part<PlayerTriggerCollider>(animal.transform);
+        Collider reachCollider = reach.gameObject.AddComponent<Collider>();
+        reachCollider.isTrigger = true;
+        reachCollider.radius = 2;
+        GrabAbility grab = Part<GrabAbility>(animal.transform);
+        grab.mouth = animal.transform;
+        grab.triggerCollider = Part<AttackAbility>(animal.transform).triggerCollider = reach;
+        GetAllysAbility getAllys = Part<GetAllysAbility>(animal.transform);
+        getAllys.triggerCollider = reach;
+        root.SetActive(true);
+        Frames(2);
+        grab.Act();
+        Frames(1);
+        Assert.NotNull(grab.foodInMouth);
+        Animal child = Object.Instantiate(Get<MakeChildAbility>().childPrefab, root.transform.position, Quaternion.identity).GetComponent<Animal>();
+        Frames(2);
+        child.GetAbility<ChildAbility>().AddDeactivator(child);
+        child.transform.position = new Vector3(0, 0, 20);
+        Frames(1);
+        child.transform.position = root.transform.position;
+        Frames(1);
+        getAllys.Act();
+        Assert.True(child.GetAbility<AllyAbility>().isAlly);
+        Assert.Equal(100, GameManager.Instance.money);
+    }
+
+    static T Part<T>(Transform parent) where T : Component, new()
+    {
+        var o = new GameObject(typeof(T).Name);
+        o.transform.parent = parent;
+        o.transform.localPosition = Vector3.zero;
+        return o.AddComponent<T>();
+    }
+
     [Fact]
     public void ShopUpgradesStopAtTheCapsAndUnpaidOnesChangeNothing()
     {
