@@ -37,7 +37,7 @@ public class Bot : Animal
         if (GetAbility<AllyAbility>())
         {
             GameObject pref = GamePrefabs.Instance.mapMark;
-            mapMark = Instantiate(pref, transform.position, pref.transform.rotation) as GameObject;
+            mapMark = Instantiate(pref, transform.position, pref.transform.rotation);
             mapMark.transform.parent = LANRIDOR.GameManager.Instance.mapMarksContainer;
             Renderer rend = mapMark.GetComponentInChildren<Renderer>();
             // Accessing material gives this mark its own copy, so the colour doesn't change the
@@ -55,7 +55,7 @@ public class Bot : Animal
         else if(GetAbility<BossAbility>())
         {
             GameObject pref = GamePrefabs.Instance.mapMark;
-            mapMark = Instantiate(pref, transform.position, pref.transform.rotation) as GameObject;
+            mapMark = Instantiate(pref, transform.position, pref.transform.rotation);
             mapMark.transform.parent = LANRIDOR.GameManager.Instance.mapMarksContainer;
             Renderer rend = mapMark.GetComponentInChildren<Renderer>();
             Material mat = rend.material;

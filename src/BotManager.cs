@@ -66,14 +66,14 @@ public class BotManager : MonoBehaviour {
     {
         foreach (Transform point in wayPoints)
         {
-            GameObject bot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), point.position, point.rotation) as GameObject;
+            GameObject bot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), point.position, point.rotation);
             bot.transform.parent = botContainer;
         }
 
         for (int i = 0; i < allysCount; i++)
         {
             Transform point = allysPoints.RandomItem();
-            GameObject ally = Instantiate(GamePrefabs.Instance.allys.RandomItem(), point.position, point.rotation) as GameObject;
+            GameObject ally = Instantiate(GamePrefabs.Instance.allys.RandomItem(), point.position, point.rotation);
             ally.transform.parent = botContainer;
         }
     }
@@ -84,7 +84,7 @@ public class BotManager : MonoBehaviour {
         // Start.
         for (int i = 0; i < maxBots - bots.Count; i++)
         {
-            GameObject bot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity) as GameObject;
+            GameObject bot = Instantiate(GamePrefabs.Instance.bots.RandomItem(), wayPoints.RandomItem().position, Quaternion.identity);
             bot.transform.parent = botContainer;
         }
     }

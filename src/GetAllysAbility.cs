@@ -45,7 +45,7 @@ public class GetAllysAbility : ActiveAbility
         int childCount = PlayerPrefs.GetInt("childsCount");
         for (int i = childCount; i < alliesCount; i++)
         {
-            GameObject o = Instantiate(GamePrefabs.Instance.allys.RandomItem(), animal.transform.position.RandomizeXZ(2f), animal.transform.rotation) as GameObject;
+            GameObject o = Instantiate(GamePrefabs.Instance.allys.RandomItem(), animal.transform.position.RandomizeXZ(2f), animal.transform.rotation);
             Animal a = o.GetComponent<Animal>();
             AllyAbility aa = a.GetAbility<AllyAbility>();
             // A fresh instance has not run Start yet, so ForceStart comes before SetAlly.
