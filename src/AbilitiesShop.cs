@@ -74,8 +74,7 @@ public class AbilitiesShop : MonoBehaviour
     /// </summary>
     private string AbilityName(Ability ability, int skin)
     {
-        string name = "Ability_" + ability.GetType().FullName + "_skin" + selectedSkin;
-        return name;
+        return "Ability_" + ability.GetType().FullName + "_skin" + selectedSkin;
     }
 
     private void LoadPlayerPrefs()

@@ -31,7 +31,6 @@ public class EatAbility : ActiveAbility
         if(food!=null && isEating){
             animal.animator.SetTrigger("eating");
             
-            float oldValue = food.progress;
             float lostValue = food.Eat(this,eatSpeed*Time.deltaTime);
             
             // Food is checked again after Eat in case that call cleared it.
