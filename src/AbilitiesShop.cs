@@ -114,14 +114,14 @@ public class AbilitiesShop : MonoBehaviour
 
     public void Upgrade(int index, bool maxAfter)
     {
-        UpgradableAbility upgradble = upgradableAbilities[index];
-        Ability ability = upgradble.ability;
+        UpgradableAbility upgradable = upgradableAbilities[index];
+        Ability ability = upgradable.ability;
         // Levels are capped by skin.maxValue and prices are indexed by the current level, so
         // levelsPrices needs at least maxValue entries.
         if (ability.level < skin.maxValue)
         {
             int currLevel = ability.level;
-            if (GameManager.Instance.Buy(upgradble.levelsPrices[currLevel]))
+            if (GameManager.Instance.Buy(upgradable.levelsPrices[currLevel]))
             {
                 ability.level++;
                 ability.UpdateLevel();

@@ -56,22 +56,22 @@ public class PredatorAbility : PassiveAbility
 
 	public override bool CheckItem(GameObject item)
 	{
-		Animal componentInChildren = item.GetComponentInChildren<Animal>(true);
-		if (componentInChildren != null && componentInChildren.side != animal.side)
+		Animal otherAnimal = item.GetComponentInChildren<Animal>(true);
+		if (otherAnimal != null && otherAnimal.side != animal.side)
 		{
-			Health ability = componentInChildren.GetAbility<Health>();
-			if (ability != null)
+			Health health = otherAnimal.GetAbility<Health>();
+			if (health != null)
 			{
-				if (ability.Value == 0f)
+				if (health.Value == 0f)
 				{
-					componentInChildren.tag = "food";
+					otherAnimal.tag = "food";
 					eatAbility.food = Food.Check(item);
 					eatAbility.CheckItem(item);
 					return true;
 				}
 				// Living opponents are watched by Act until their health reaches zero; a repeat
 				// trigger adds a duplicate entry.
-				itemsToCheck.Add(ability);
+				itemsToCheck.Add(health);
 			}
 		}
 		return false;
@@ -85,13 +85,13 @@ public class PredatorAbility : PassiveAbility
 		{
 			eatAbility.food = null;
 		}
-		Animal componentInChildren = item.GetComponentInChildren<Animal>(true);
-		if (componentInChildren != null && componentInChildren.side != animal.side)
+		Animal otherAnimal = item.GetComponentInChildren<Animal>(true);
+		if (otherAnimal != null && otherAnimal.side != animal.side)
 		{
-			Health ability = componentInChildren.GetAbility<Health>();
-			if (ability != null)
+			Health health = otherAnimal.GetAbility<Health>();
+			if (health != null)
 			{
-				itemsToCheck.Remove(ability);
+				itemsToCheck.Remove(health);
 			}
 		}
 	}
