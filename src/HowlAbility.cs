@@ -18,6 +18,6 @@ public class HowlAbility : ActiveAbility
         move.delay += 3;
         animal.animator.SetTrigger("howl");
         // The setter clamps this to maxValue, which refills endurance.
-        endurance.Value += 9.999999e+06f;
+        endurance.Value += 9999999f;
     }
 }
