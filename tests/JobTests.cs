@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
-// One test a job of ../shared/jobs.md, through the example's scene.
+// One test for each thing the game lets a player do, through the example's scene.
 public class JobTests : SceneTest
 {
     static Vector3 Position => Player.Instance.transform.position;
